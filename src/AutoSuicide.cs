@@ -1,0 +1,17 @@
+using UnityEngine;
+using System.Collections;
+using EZ_Pooling;
+public class AutoSuicide : MonoBehaviour {
+
+    public float deadTime;
+
+	void OnSpawned ()
+    {
+        StartCoroutine(imout());
+	}
+    IEnumerator imout()
+    {
+        yield return new WaitForSeconds(deadTime);
+        EZ_PoolManager.Despawn(transform);
+    }
+}
