@@ -9,6 +9,7 @@ public class BodySpawnManager : MonoBehaviour {
     void Awake()
     {
         _GameMng = GameObject.FindGameObjectWithTag("GameManager").GetComponent<GameManager>();
+        SpawnBody();
     }
     public void SpawnBody()
     {

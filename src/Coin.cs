@@ -15,6 +15,7 @@ public class Coin : MonoBehaviour {
         if (coll.gameObject.layer.Equals(LayerMask.NameToLayer("Player")))
         {
             GameManager.Gold += myCost;
+            SoundManager.SoundInstance.GetCoin();
             EZ_PoolManager.Despawn(transform);
         }
     }

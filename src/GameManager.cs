@@ -161,6 +161,7 @@ public class GameManager : MonoBehaviour
 	{
 		_currentlvl ++;
 		LabCount ++;
+		if(LabCount > HighLapCount) HighLapCount = LabCount;
 
 		if(!mapArray[_currentlvl]) 
 		{

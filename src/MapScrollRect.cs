@@ -179,5 +179,7 @@ public class MapScrollRect : MonoBehaviour {
 
     public void GoPlay()
     {
+        GameManager.mapResourceIndex = _currentMap.myValue;
+        _UIManager.Instance.ChangeScene("Game");
     }
 }

@@ -194,6 +194,7 @@ public class _UIManager : MonoBehaviour {
         GameManager.HighLapCount = DBManager.playtabledatas[GameManager.mapResourceIndex].record;
 
         SimpleCarController.Instance.ChangeSpdValue();
+        GameManager.OnPlayerJoinGameScene();
         // Buttons are found by exact names, including the trailing space in "Achivement ", and
         // renaming them in the scene breaks this lookup.
         GameUI[0] = GameObject.Find("1_IngamePanel").GetComponent<_UIObjects>();

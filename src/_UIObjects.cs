@@ -195,7 +195,9 @@ public class _UIObjects : MonoBehaviour
                 GameManager.adMobInitCount = 4;
             }
         }
+        GameManager.adsCount--;
         SocialPlatformManager.Instance.CheckScoreAchivement();
+        SocialPlatformManager.Instance.LapCountLeaderBoard();
 
         if (GameManager.adsCount == 0)
         {
