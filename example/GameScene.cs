@@ -94,7 +94,7 @@ public static class GameScene
         ui.ADSButton = Btn("ADS Btn", p, () => ADSManager.Instance.ShowADS());
         foreach (var name in new[] { "Replay Button", "Home Btn", "SHARE Btn", "Achivement ", "Ranking Btn" })
             Btn(name, p);
-        Shop(ui, p);
+        Shop(ui, p, true);
         return ui;
     }
 }

@@ -15,7 +15,7 @@ public static class MainScene
         ui.mapscrollpanel = maps.gameObject;
         ui.GoldText = Txt("Gold Text", p, "0");
         ui.GachaButton = Btn("Gacha Btn", p, () => ui.PopupGacha(true));
-        Shop(ui, p);
+        Shop(ui, p, false);
         ui.mapscrollopenblock = Img("Map Block", p, false);
         ui.mapscrollopenTxt = Txt("Map Block Text", p, "Loading maps", false);
         ui.mapscrollopenblockWhileLoadMap = Img("Load Block", p, false);
@@ -30,7 +30,7 @@ public static class MainScene
         Btn("Restore Btn", p, ui.RestoreBuy);
 
         var credit = ui._creditPanel = Off(Ui("Credit Panel", p));
-        Txt("Credit Text", credit, "RoadStar");
+        Txt("Credit Text", credit, "Credits");
         Btn("Close Credit Btn", credit, () => ui.PopupCredit(false));
 
         var quit = ui.QuitPanel = Off(Ui("Quit Panel", p));

@@ -204,13 +204,13 @@ public static class Kit
         return b;
     }
 
-    public static void Shop(_UIObjects ui, GameObject panel)
+    public static void Shop(_UIObjects ui, GameObject panel, bool crystals)
     {
         ui.inappBtn = Btn("InApp Btn", panel, () => ui.PopupInApp(true));
         ui.inappImage = ui.inappBtn.GetComponent<Image>();
         var shop = ui._InAppPanel = Off(Ui("InApp Panel", panel));
         Btn("Close InApp Btn", shop, () => ui.PopupInApp(false));
-        ui.crystalPurchaseBtn = new[]
+        ui.crystalPurchaseBtn = !crystals ? new Button[0] : new[]
         {
             Btn("Buy 5000 Btn", shop, ui.Buy5000CRYSTALS),
             Btn("Buy 15000 Btn", shop, ui.Buy15000CRYSTALS),
