@@ -237,7 +237,7 @@ namespace UnityEngine
 				if (w is WaitForFixedUpdate) ready = fixedPhase && frame > co.frame;
 				else if (fixedPhase) ready = false;
 				else if (w is WaitForSeconds) ready = Time.time >= co.until - 1e-5f;
-				else if (w is WWW www) ready = www.isDone;
+				else if (w is WWW www) ready = www.request.Wait(10000);
 				else if (w is AsyncOperation op) ready = op.isDone;
 				else if (w is Coroutine c) ready = c.done;
 				else ready = frame > co.frame;

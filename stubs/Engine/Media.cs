@@ -56,12 +56,14 @@ namespace UnityEngine
 		public void AddField(string key, int value) { AddField(key, value.ToString()); }
 	}
 
-	/// <summary>Real HTTP. No request leaves this machine: every host other than the loopback is replaced
+	/// <summary>Real HTTP; a coroutine that yields it goes on in the next frame that finds it done (the host
+	/// waits for it there, so game time does not outrun the request). No request leaves this machine: every host other than the loopback is replaced
 	/// by the CM_SERVER setting (host:port, by default 127.0.0.1:9, where nothing need listen).</summary>
 	public class WWW : IDisposable
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(5) };
 		volatile bool done;
+		internal Task request;
 		public bool isDone { get { return done; } }
 		public string error { get; private set; }
 		public string text { get; private set; }
@@ -80,7 +82,7 @@ namespace UnityEngine
 				uri.Port = server.Length > 1 ? int.Parse(server[1]) : 80;
 			}
 			this.url = uri.Uri.ToString();
-			Task.Run(async () =>
+			request = Task.Run(async () =>
 			{
 				try
 				{
