@@ -16,6 +16,18 @@ public sealed class GameRun
 
 	public static GameRun Play(params string[] commands) { return new GameRun().Run(commands); }
 
+	public static readonly string[] PlayMap0 = { "wait 3.5", "click Map Btn", "wait 1.2", "click Easy Tab", "click Map Btn 0" };
+
+	public static string[] Then(string[] first, params string[] more) { return first.Concat(more).ToArray(); }
+
+	/// <summary>A data folder whose database a first run made, then changed by the given SQL.</summary>
+	public static GameRun Prepared(params string[] sql)
+	{
+		var game = Play("wait 3.5", "quit");
+		foreach (string s in sql) game.Db(s);
+		return game;
+	}
+
 	/// <summary>Runs the game once on these commands; the output of this run replaces the last one.</summary>
 	public GameRun Run(params string[] commands) { return RunWith(null, commands); }
 
@@ -34,6 +46,7 @@ public sealed class GameRun
 		p.StandardInput.Close();
 		Assert.True(p.WaitForExit(120000), "the game did not end");
 		Output = output.Result + err.Result;
+		Assert.DoesNotContain("[error]", Output); // an exception in a message or coroutine
 		return this;
 	}
 

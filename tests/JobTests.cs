@@ -1,21 +1,9 @@
+using static GameRun;
 using Xunit;
 
 /// <summary>One short test a job of JOBS.md, through the start as a player would drive it.</summary>
 public class JobTests
 {
-	static readonly string[] ToMain = { "wait 3.5" };
-	static readonly string[] PlayMap0 = { "wait 3.5", "click Map Btn", "wait 1.2", "click Easy Tab", "click Map Btn 0" };
-
-	/// <summary>A data folder whose database exists, changed by the given SQL.</summary>
-	static GameRun Prepared(params string[] sql)
-	{
-		var game = new GameRun().Run("wait 3.5", "quit");
-		foreach (string s in sql) game.Db(s);
-		return game;
-	}
-
-	static string[] Then(string[] first, params string[] more) { return first.Concat(more).ToArray(); }
-
 	[Fact]
 	public void J01_LaunchGoesToMainAfterThreeSecondsWithSoundOnAndServicesStarted()
 	{

@@ -1,3 +1,4 @@
+using static GameRun;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -6,19 +7,6 @@ using Xunit;
 /// time, the gacha price and the respawn offer's gold button.</summary>
 public class RuleTests
 {
-	static readonly string[] PlayMap0 = { "wait 3.5", "click Map Btn", "wait 1.2", "click Easy Tab", "click Map Btn 0" };
-
-	static string[] Then(string[] first, params string[] more) { return first.Concat(more).ToArray(); }
-
-	/// <summary>A first run makes the database; then the test prepares it.</summary>
-	static GameRun Prepared(params string[] sql)
-	{
-		var run = GameRun.Play("wait 3.5");
-		foreach (string s in sql)
-			run.Db(s);
-		return run;
-	}
-
 	static UIMapBtnInfo MapButton(int id)
 	{
 		var go = new GameObject("Map Btn " + id);
