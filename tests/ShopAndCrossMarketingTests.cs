@@ -36,7 +36,7 @@ public class ShopAndCrossMarketingTests
 
 			Program.Command("click Car Btn");
 			Program.Command("click CoinCar Btn");
-			Assert.Contains("[iap] purchase roadstar_4: unpaid", log.ToString());
+			Assert.Contains("[iap] purchase " + IapManager.PRODUCT_COIN_CAR + ": unpaid", log.ToString());
 			Assert.True(Button("CoinCar Btn").enabled);
 
 			Deliver(IapManager.PRODUCT_COIN_CAR, ProductType.NonConsumable);
@@ -55,7 +55,7 @@ public class ShopAndCrossMarketingTests
 			// the gold packs are sold on the result panel of a game
 			foreach (string c in new[] { "click Close Car Btn", "click Map Btn", "wait 1.2", "click Easy Tab", "click Map Btn 0", "wait 0.5", "click InApp Btn", "click Buy 5000 Btn" })
 				Program.Command(c);
-			Assert.Contains("[iap] purchase roadstar_1: unpaid", log.ToString());
+			Assert.Contains("[iap] purchase " + IapManager.PRODUCT_5000_CRYSTAL + ": unpaid", log.ToString());
 			Assert.True(Button("Buy 5000 Btn").enabled);
 			int before = GameManager.Gold;
 			Deliver(IapManager.PRODUCT_5000_CRYSTAL, ProductType.Consumable);
