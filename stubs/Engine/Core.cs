@@ -79,14 +79,6 @@ namespace UnityEngine
 
 		public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(); }
 		public Component GetComponent(Type t) { return components.FirstOrDefault(t.IsInstanceOfType); }
-		public T GetComponentInChildren<T>()
-		{
-			T c = GetComponent<T>();
-			if (c != null) return c;
-			foreach (Transform child in transform.children)
-				if ((c = child.gameObject.GetComponentInChildren<T>()) != null) return c;
-			return default(T);
-		}
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 		public Component AddComponent(Type t)
 		{
@@ -104,7 +96,6 @@ namespace UnityEngine
 		{
 			return Engine.All.FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
 		}
-		public bool CompareTag(string t) { return tag == t; }
 
 		public void SendMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
@@ -126,7 +117,6 @@ namespace UnityEngine
 		public string tag { get { return go.tag; } set { go.tag = value; } }
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
 		public Component GetComponent(Type t) { return go.GetComponent(t); }
-		public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
 		public void SendMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
 			go.SendMessage(method, value, options);
@@ -142,7 +132,6 @@ namespace UnityEngine
 			get { return m_Enabled; }
 			set { if (m_Enabled != value) { m_Enabled = value; if (go != null) Engine.Sync(go); } }
 		}
-		public bool isActiveAndEnabled { get { return m_Enabled && go.activeInHierarchy; } }
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -158,8 +147,6 @@ namespace UnityEngine
 			return Engine.StartCoroutine(this, (IEnumerator)r, method);
 		}
 		public void StopCoroutine(string method) { Engine.StopCoroutines(this, method); }
-		public void StopAllCoroutines() { Engine.StopCoroutines(this, null); }
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class YieldInstruction { }
@@ -180,7 +167,7 @@ namespace UnityEngine
 	}
 	public sealed class WaitForFixedUpdate : YieldInstruction { }
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		Transform m_Parent;
 		internal readonly List<Transform> children = new List<Transform>();
@@ -199,10 +186,6 @@ namespace UnityEngine
 			Engine.Sync(gameObject);
 		}
 		public Transform root { get { return m_Parent == null ? this : m_Parent.root; } }
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int i) { return children[i]; }
-		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
-		public Transform Find(string n) { return children.FirstOrDefault(c => c.name == n); }
 
 		public Vector3 position
 		{
@@ -214,10 +197,8 @@ namespace UnityEngine
 			get { return m_Parent == null ? localRotation : m_Parent.rotation * localRotation; }
 			set { localRotation = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value; }
 		}
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 		public Vector3 lossyScale { get { return m_Parent == null ? localScale : Vector3.Scale(m_Parent.lossyScale, localScale); } }
-		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value, Vector3.up); } }
+		public Vector3 forward { get { return rotation * Vector3.forward; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
 		public Vector3 right { get { return rotation * Vector3.right; } }
 
@@ -227,11 +208,7 @@ namespace UnityEngine
 			Vector3 s = lossyScale, q = Quaternion.Inverse(rotation) * (p - position);
 			return new Vector3(q.x / s.x, q.y / s.y, q.z / s.z);
 		}
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 		public void Rotate(float x, float y, float z) { localRotation = localRotation * Quaternion.Euler(x, y, z); }
-		public void Rotate(Vector3 e) { Rotate(e.x, e.y, e.z); }
-		public void Translate(Vector3 d) { position += rotation * d; }
 		public void LookAt(Transform target) { LookAt(target.position); }
 		public void LookAt(Vector3 point)
 		{
@@ -242,7 +219,6 @@ namespace UnityEngine
 	/// <summary>A UI transform: anchoredPosition is the plain local x/y.</summary>
 	public class RectTransform : Transform
 	{
-		public Vector2 sizeDelta = new Vector2(100, 100);
 		public Vector2 anchoredPosition
 		{
 			get { return new Vector2(localPosition.x, localPosition.y); }
@@ -278,7 +254,6 @@ namespace UnityEngine
 			Transform t = go.transform, s = src.transform;
 			if (parent != null) t.SetParent(parent, false);
 			t.localPosition = s.localPosition; t.localRotation = s.localRotation; t.localScale = s.localScale;
-			if (s is RectTransform rs) ((RectTransform)t).sizeDelta = rs.sizeDelta;
 			foreach (Component c in src.components)
 				if (!(c is Transform)) { var n = (Component)Activator.CreateInstance(c.GetType()); go.Attach(n); map[c] = n; }
 			foreach (Transform child in s.children) Copy(child.gameObject, t, map);

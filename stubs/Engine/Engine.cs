@@ -253,7 +253,6 @@ namespace UnityEngine
 		public static float unscaledTime { get; internal set; }
 		public static float fixedDeltaTime = Engine.FixedStep;
 		public static float timeScale = 1f;
-		public static int frameCount { get { return Engine.frame; } }
 	}
 
 	public enum KeyCode { None, Escape, Space, Return, Backspace, LeftArrow, RightArrow, UpArrow, DownArrow }
@@ -268,7 +267,6 @@ namespace UnityEngine
 		internal static void BeginFrame() { down.Clear(); down.UnionWith(pending); pending.Clear(); }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
 		public static bool GetMouseButton(int button) { return button == 0 && touching; }
-		public static int touchCount { get { return touching ? 1 : 0; } }
 	}
 
 	public static class Screen
@@ -279,8 +277,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Console.WriteLine("[log] " + message); }
-		public static void LogWarning(object message) { Log(message); }
-		public static void LogError(object message) { Log(message); }
 	}
 
 	public static class Resources
