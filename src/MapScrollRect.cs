@@ -53,9 +53,9 @@ public class MapScrollRect : MonoBehaviour {
 
     void OnEnable()
     {
-        // Centers the panel on the current level's button; _currentlvl must be a valid index into
-        // _MapList.
-        panel.anchoredPosition = new Vector2(-_MapList[_GameMng._currentlvl].GetComponent<RectTransform>().anchoredPosition.x, panel.anchoredPosition.y);
+        // Centers the panel on the current level's button, or on the last map's button once
+        // _currentlvl has passed the last map.
+        panel.anchoredPosition = new Vector2(-_MapList[Mathf.Min(_GameMng._currentlvl, bttnLength - 1)].GetComponent<RectTransform>().anchoredPosition.x, panel.anchoredPosition.y);
 
         SettingMap();
 

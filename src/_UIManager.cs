@@ -262,6 +262,7 @@ public class _UIManager : MonoBehaviour {
             isReplay = false;
         }
 
+        DBManager.Instance.SavePlayerData(GameManager.Gold, _GameMng._CMCount, DBManager.chrArrayJson.ToString(), _GameMng._admobCount, _GameMng.ChrNum);
         SceneChangeManager.SceneInstance.ChangeScene(name);
     }
 

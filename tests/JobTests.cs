@@ -130,7 +130,7 @@ public class JobTests
 		for (int i = 0; i < 3; i++) commands.AddRange(new[] { "click Replay Button", "wait 0.5" }.Concat(die));
 		commands.AddRange(new[] { "show", "click ADS Btn", "wait 0.1", "show", "click Replay Button", "wait 0.5" });
 		commands.AddRange(die);
-		commands.AddRange(new[] { "click Home Btn", "wait 0.5", "show" });
+		commands.AddRange(new[] { "show", "click Home Btn", "wait 0.5", "show" });
 		var game = GameRun.Play(commands.ToArray());
 		Assert.Contains("Best Laps Text: Best : 1 Laps", game.Output);
 		Assert.Contains("Result Laps Text: 1", game.Output);
@@ -140,6 +140,9 @@ public class JobTests
 		Assert.InRange(reward, 800, 1099);
 		Assert.Equal(1, game.Count("[ads] interstitial"));
 		Assert.Equal("Main", game.Output.Split('\n').Last(l => l.StartsWith("scene: ")).Substring(7).Trim());
+		string[] gold = game.Output.Split('\n').Where(l => l.StartsWith("Gold Text: ")).ToArray();
+		Assert.Equal(gold[^2], gold[^1]); // the game's gold reaches Main
+		Assert.Equal(long.Parse(game.Text("Gold Text")), game.Db("SELECT gold FROM data"));
 	}
 
 	[Fact]

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>Rules the jobs rest on: how map rows reach the map list, the missing play rows, the best lap
-/// time, the gacha price and the respawn offer's gold button.</summary>
+/// time, the gacha price, the respawn offer's gold button and the carousel past the last map.</summary>
 public class RuleTests
 {
 	static UIMapBtnInfo MapButton(int id)
@@ -112,5 +112,14 @@ public class RuleTests
 		int[] gold = Golds(rich);
 		Assert.True(gold[^2] >= 300);
 		Assert.Equal(gold[^2] - 300, gold[^1]);
+	}
+
+	[Fact]
+	public void PastTheLastMapTheCarouselCentresOnTheLastMapAndStartsIt()
+	{
+		var run = GameRun.Play(Then(PlayMap0, "wait 25", "touch left", "wait 2", "release", "wait 2", "click Nope Btn", "wait 3",
+			"click Home Btn", "wait 2", "show", "click Start Btn", "wait 1", "show"));
+		Assert.Contains("Before Meter: 900", run.Output);
+		Assert.Equal("Game", run.Output.Split('\n').Last(l => l.StartsWith("scene: ")).Substring(7).Trim());
 	}
 }
