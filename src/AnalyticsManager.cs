@@ -3,7 +3,7 @@ using UnityEngine;
 public class AnalyticsManager : MonoBehaviour {
 
     public GoogleAnalyticsV4 googleAnalytics;
-    bool Spawned;
+    static bool Spawned;
     void Start () {
         if(Spawned == false)
         {
@@ -14,6 +14,7 @@ public class AnalyticsManager : MonoBehaviour {
         else
         {
             Destroy(this.gameObject);
+            return;
         }
         googleAnalytics.StartSession();
         

@@ -44,7 +44,7 @@ public class DBManager : MonoBehaviour
 	//=============================================================================
 
 	//DontDestroyOnLoad 처리 후 true
-	private bool created;
+	private static bool created;
 	private int arrayIndex;
 
 	/// 싱글톤 인스턴스
@@ -68,6 +68,7 @@ public class DBManager : MonoBehaviour
 		else
 		{
 			Destroy(this.gameObject);
+			return;
 		}
 
 		Instance = GetComponent<DBManager>();

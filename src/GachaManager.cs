@@ -76,7 +76,7 @@ public class GachaManager : MonoBehaviour
 
 		SoundManager.SoundInstance.AfterGetCar();
 		
-		DBManager.Instance.SavePlayerData(GameManager.Gold, _GameMng._CMCount, DBManager.chrArrayJson.ToString(), _GameMng._admobCount, _GameMng.ChrNum);
+		DBManager.Instance.SavePlayerData(GameManager.Gold, _GameMng._CMCount, DBManager.chrArrayJson.ToString(), _GameMng._admobCount, ran);
 		
 		yield return new WaitForSeconds(0.1f);
 		

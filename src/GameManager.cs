@@ -72,7 +72,7 @@ public class GameManager : MonoBehaviour
 	// 각 차량의 보유 여부
 	public static bool[] ChrArray = new bool[30];
 
-	private bool created;
+	private static bool created;
 
 	// 광고 처리 시
 	public static int adsCount = 4;

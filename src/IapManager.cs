@@ -18,7 +18,7 @@ public class IapManager : MonoBehaviour, IStoreListener
 
    private static IStoreController m_StoreController;
    private static IExtensionProvider m_StoreExtensionProvider;
-   private bool created = false;
+   private static bool created = false;
    private bool isCoinCar;
    private Text restoreTxt;
     public static IapManager Instance
@@ -34,6 +34,7 @@ public class IapManager : MonoBehaviour, IStoreListener
         }
         else {
             Destroy (this.gameObject);
+            return;
         }
        Instance = GetComponent<IapManager>();
    }

@@ -118,11 +118,10 @@ public class NewMapGenerator : MonoBehaviour {
             if(beforebeforeTrack != null)
             {
                 beforebeforeTrack.OnTrackDeSpawn();
-                EZ_Pooling.EZ_PoolManager.Spawn(despawnParticle.transform, beforeTrack.transform.position, Quaternion.identity);
+                EZ_Pooling.EZ_PoolManager.Spawn(despawnParticle.transform, beforebeforeTrack.transform.position, Quaternion.identity);
             }
-            // Runs before the track references shift, so the coroutine's first pass sees the old
-            // beforebeforeTrack.
-            StartCoroutine(StartDespawnCoin());
+            // The coroutine is handed the track being removed, before the track references shift.
+            StartCoroutine(StartDespawnCoin(beforebeforeTrack));
             if (beforeTrack != null)
             {
                 beforebeforeTrack = beforeTrack;
@@ -149,10 +148,12 @@ public class NewMapGenerator : MonoBehaviour {
         {
             Transform spawnedCoin = EZ_Pooling.EZ_PoolManager.Spawn(coin.transform, spawnPositions[i].transform.position, Quaternion.identity);
 
-            // Pooled coins keep isListed across reuse, so a coin reused from the pool is not added
-            // to the new track's list.
+            // A coin reused from the pool leaves the lists of the older tracks, so removing the
+            // track it was on before does not take it off this one.
             if (spawnedCoin.gameObject.GetComponent<Coin>().isListed == false)
             {
+                if (beforeTrack != null) beforeTrack.myCoinLists.Remove(spawnedCoin);
+                if (beforebeforeTrack != null) beforebeforeTrack.myCoinLists.Remove(spawnedCoin);
                 currentTrack.myCoinLists.Add(spawnedCoin.gameObject.transform);
                 spawnedCoin.GetComponent<Coin>().isListed = true;
             }
@@ -171,7 +172,7 @@ public class NewMapGenerator : MonoBehaviour {
         RenderSettings.skybox = skyboxArray[GameManager.skyboxIndex];
     }
 
-    public IEnumerator StartDespawnCoin()
+    public IEnumerator StartDespawnCoin(_Track beforebeforeTrack)
     {
         if(beforebeforeTrack != null)
         {

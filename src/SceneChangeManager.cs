@@ -21,7 +21,7 @@ public class SceneChangeManager : MonoBehaviour
 	///로딩 이미지
 	private Image		bg;
 	///DontDestroyOnLoad 처리 후 true.
-	private bool created;
+	private static bool created;
 
 	void Awake()
 	{
@@ -34,6 +34,7 @@ public class SceneChangeManager : MonoBehaviour
 		else
 		{
 			Destroy(this.gameObject);
+			return;
 		}
 
 		Instance = GetComponent<SceneChangeManager>();

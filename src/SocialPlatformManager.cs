@@ -33,7 +33,7 @@ public class SocialPlatformManager : MonoBehaviour
 	///맵에서 클리어한 맵 갯수와 비교하여 구글 지피지 도전과제를 가지고 옴.
 	int count = 0;
 	///DontDestroyOnLoad 처리 후 true.
-	private bool created;
+	private static bool created;
 
 	/// 로그인 완료 체크
 	private static Action<bool> onLoginComplete;
@@ -60,6 +60,7 @@ public class SocialPlatformManager : MonoBehaviour
 		else
 		{
 			Destroy(this.gameObject);
+			return;
 		}
 
 		Instance = GetComponent<SocialPlatformManager>();

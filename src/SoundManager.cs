@@ -28,7 +28,7 @@ public class SoundManager : MonoBehaviour
 	//배경 음악용 오디오들
 	public Transform bgmAudioSource, driftSource, boosterSource;
 	//DontDestroyOnLoad 처리 후 true.
-	private bool created;
+	private static bool created;
 
 	//싱글톤 객체를 가져오는 인스턴스
 	public static SoundManager SoundInstance
@@ -47,6 +47,7 @@ public class SoundManager : MonoBehaviour
 		else
 		{
 			Destroy(this.gameObject);
+			return;
 		}
 
 		_GameMng = GameObject.FindGameObjectWithTag("GameManager").GetComponent<GameManager>();
@@ -148,12 +149,16 @@ public class SoundManager : MonoBehaviour
 		{
 			bgmAudio.mute = true;
 			sfxAudio.mute = true;
+			driftAudio.mute = true;
+			boosterAudio.mute = true;
 		}
 		
 		else
 		{
 			bgmAudio.mute = false;
 			sfxAudio.mute = false;
+			driftAudio.mute = false;
+			boosterAudio.mute = false;
 		}
 	}
 

@@ -100,9 +100,8 @@ public class _CamPos : MonoBehaviour
 
     public void CamRespawnInit(Transform pos)
     {
-        // x and y come from the world position but z comes from localPosition. The offset is 7 up
-        // and 8 back only when local and world z match.
-        Vector3 camRespawnInitPos = new Vector3(pos.transform.position.x, pos.transform.position.y + 7f, pos.transform.localPosition.z - 8);
+        // 7 up and 8 back from the respawn point, in world space.
+        Vector3 camRespawnInitPos = new Vector3(pos.transform.position.x, pos.transform.position.y + 7f, pos.transform.position.z - 8);
         transform.position = camRespawnInitPos;
         cam.fieldOfView = 80;
 

@@ -103,6 +103,7 @@ public class _CrossMarketingManager : MonoBehaviour
 		{
 			Debug.Log("WWW Error: " + www.error);
 		}
+		www.Dispose();
 	}//WWWPost
 
 	//받아온 url을 텍스쳐 형식으로 RawImage 속성의 오브젝트에 지정해줌

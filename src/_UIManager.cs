@@ -33,7 +33,7 @@ public class _UIManager : MonoBehaviour {
     public Button[] MainSceneBtn;
     public Button[] GameSceneBtn;
 
-    private bool created = false;
+    private static bool created = false;
 
     private bool isReplay;
     private string scenename;
@@ -64,8 +64,8 @@ public class _UIManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// The created flag is an instance field, so every new copy starts false; the Destroy branch is
-    /// only reached if Awake runs twice on the same object.
+    /// The created flag is shared by every copy, so a copy made when the scene loads again is
+    /// destroyed and leaves Instance and the event handlers to the first.
     /// </summary>
     void Awake()
     {
@@ -77,10 +77,9 @@ public class _UIManager : MonoBehaviour {
         else
         {
             Destroy(this.gameObject);
+            return;
         }
 
-        // Instance is reassigned on every Awake, so the most recently awakened copy becomes the
-        // static reference.
         Instance = gameObject.GetComponent<_UIManager>();
 
         _GameMng = GameObject.FindGameObjectWithTag("GameManager").GetComponent<GameManager>();

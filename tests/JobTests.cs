@@ -87,7 +87,7 @@ public class JobTests
 		Assert.Equal("<color=cyan>EASY</color> / STAGE 1", game.Text("Stage Text"));
 		Assert.Contains("Tutorial: Touch left or right to steer", game.Output);
 		Assert.Equal("3", game.Text("Lap Count Text"));
-		Assert.True(int.Parse(game.Text("Gold Text")) >= 80);
+		Assert.Equal("120", game.Text("Gold Text")); // the four coins of each of the three pieces passed: none go from ahead of the car
 		Assert.Contains("[sound] coin", game.Output);
 		Assert.Contains("[anim] Lap Stars LabIn3", game.Output);
 		Assert.Contains("[anim] TrackNum0(Clone) TrackDespawn", game.Output);
