@@ -15,7 +15,7 @@ public class ADSManager : MonoBehaviour {
     {
         Instance = GetComponent<ADSManager>();
         
-        if(GameManager.isaddddeeddd == false)
+        if(GameManager.chartboostEventsAdded == false)
         {
             Chartboost.didFailToLoadRewardedVideo += didFailToLoadRewardedVideo;
             Chartboost.didDismissRewardedVideo += didDismissRewardedVideo;
@@ -25,7 +25,7 @@ public class ADSManager : MonoBehaviour {
             Chartboost.shouldDisplayRewardedVideo += shouldDisplayRewardedVideo;
             Chartboost.didCompleteRewardedVideo += didCompleteRewardedVideo;
             Chartboost.didDisplayRewardedVideo += didDisplayRewardedVideo;
-            GameManager.isaddddeeddd = true;
+            GameManager.chartboostEventsAdded = true;
         }
         
         

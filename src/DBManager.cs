@@ -87,10 +87,10 @@ public class DBManager : MonoBehaviour
 			LoadData();
 
 			//최초 진입 시 한 번만 실행
-			if(!GameManager.igotit)
+			if(!GameManager.mainEntered)
 			{
 				SoundManager.SoundInstance.StartBGM();
-				GameManager.igotit = true;
+				GameManager.mainEntered = true;
 
 				if(gameMng._CMCount > 0) 
 				{
@@ -157,7 +157,7 @@ public class DBManager : MonoBehaviour
 		}
 
 		_MapSelectPanel.GetDataOnDB(playtabledatas, mapdatas);
-		IapManager.Instance.Iniiitt();
+		IapManager.Instance.Init();
 	}
 
 	/// <summary>
@@ -175,7 +175,7 @@ public class DBManager : MonoBehaviour
 		dbManager.Execute(query, new object[] { Gold, cmCount, chrArray, admobcount, chrNum, 1 });
 	}
 
-	public void SavePlayerMapTable(int idnum, int clearmaap, int highlap, float bestLapTime)
+	public void SavePlayerMapTable(int idnum, int clearmap, int highlap, float bestLapTime)
 	{
 		playtable list = new playtable()
 		{
@@ -183,7 +183,7 @@ public class DBManager : MonoBehaviour
 			mapid = playtabledatas[idnum].mapid,
 			record = highlap,
 			canplay = playtabledatas[idnum].canplay,
-			clearmap = clearmaap,
+			clearmap = clearmap,
 			starcount = MapScrollManager.Instance.mapListArrays[idnum].StarCount,//프리팹에서 가져옴
 			laptime = bestLapTime,
 		};

@@ -53,10 +53,10 @@ public class GachaManager : MonoBehaviour
 	/// 랜덤 차량 획득. ChrArray를 true로 바꾸고 Json으로 파싱하여 DB에 저장
 	public void GetRandomCar()
 	{
-		StartCoroutine(getaag());
+		StartCoroutine(GetRandomCarCoroutine());
 	}//Button Delegate 처리
 
-	IEnumerator getaag()
+	IEnumerator GetRandomCarCoroutine()
 	{
 		ran = UnityEngine.Random.Range(2, NewCarArrays.Length - 1);
 		InstantiateBody();

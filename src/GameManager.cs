@@ -68,7 +68,7 @@ public class GameManager : MonoBehaviour
 	// 각 맵의 클리어 여부를 판별
 	public static bool[] mapArray = new bool[100];
 	// 현재 맵의 블록 진행 정도, 골목길 과정 등을 판별
-	public static int LabCount = 0;
+	public static int LapCount = 0;
 	// 각 차량의 보유 여부
 	public static bool[] ChrArray = new bool[30];
 
@@ -85,14 +85,14 @@ public class GameManager : MonoBehaviour
 	public int testnum;
 	
 	// 광고 끝 로딩했을 때 쓰는 불값
-	public static bool igotit = false;
+	public static bool mainEntered = false;
 	
 	// 부활했을 때 사용하는 불값
 	public static bool respawned;
 
 	public static bool checkDeadAfterGoal;
 
-	public static bool isaddddeeddd = false;
+	public static bool chartboostEventsAdded = false;
 
 	void Awake()
 	{
@@ -146,7 +146,7 @@ public class GameManager : MonoBehaviour
 	// 게임신 계속 할 때는 따로 호출될 필요 없이 변수에 번호가 할당되어있어서 계속 커짐
 	public void JoinedGameScene()
 	{
-		LabCount = 0;
+		LapCount = 0;
 	}
 
 	// 플레이어 죽음 파악
@@ -160,8 +160,8 @@ public class GameManager : MonoBehaviour
 	public void LevelUp()
 	{
 		_currentlvl ++;
-		LabCount ++;
-		if(LabCount > HighLapCount) HighLapCount = LabCount;
+		LapCount ++;
+		if(LapCount > HighLapCount) HighLapCount = LapCount;
 
 		if(!mapArray[_currentlvl]) 
 		{

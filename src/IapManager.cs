@@ -39,7 +39,7 @@ public class IapManager : MonoBehaviour, IStoreListener
        Instance = GetComponent<IapManager>();
    }
 
-    public void Iniiitt()
+    public void Init()
     {
         if (m_StoreController == null)
         {

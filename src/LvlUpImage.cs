@@ -20,7 +20,7 @@ public class LvlUpImage : MonoBehaviour {
     }
     public void StarAni(int num)
     {
-        LabText.text = "LAP " + GameManager.LabCount;
+        LabText.text = "LAP " + GameManager.LapCount;
         myani.Play("LvlUpIn");
 
         if (num == 0)

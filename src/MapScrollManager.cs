@@ -26,7 +26,7 @@ public class MapScrollManager : MonoBehaviour {
     public RectTransform[] scrollPanelRectY;
 
     public static MapScrollManager Instance;
-    static MapScrollManager mapIsntanc
+    static MapScrollManager mapInstance
     {
         get
         {
@@ -217,13 +217,13 @@ public class MapScrollManager : MonoBehaviour {
     /// <summary>
     /// Updates only the first button with a matching id; the list stays unchanged if no id matches.
     /// </summary>
-    public void WriteMyRecord(int id, int LabCount)
+    public void WriteMyRecord(int id, int LapCount)
     {
         for (int i = 0; i < mapListArrays.Length; i++)
         {
             if(mapListArrays[i].id == id)
             {
-                mapListArrays[i].lapNum = LabCount;
+                mapListArrays[i].lapNum = LapCount;
                 break;
             }
         }

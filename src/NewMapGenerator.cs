@@ -82,7 +82,7 @@ public class NewMapGenerator : MonoBehaviour {
         Resources.UnloadUnusedAssets();
     }
 
-    int spnum;
+    int spawnAngle;
     private Quaternion spawnRot;
     public void GenerateMap()
     {
@@ -98,19 +98,19 @@ public class NewMapGenerator : MonoBehaviour {
             switch ((int)currentTrack.myRotValue)
             {
                 case 0:
-                    spnum = 0;
+                    spawnAngle = 0;
                     break;
                 case 1:
-                    spnum += 90;
+                    spawnAngle += 90;
                     break;
                 case 2:
-                    spnum -= 90;
+                    spawnAngle -= 90;
                     break;
                 case 3:
-                    spnum += 180;
+                    spawnAngle += 180;
                     break;
             }
-            spawnRot = Quaternion.Euler(0.0f, spnum, 0.0f);
+            spawnRot = Quaternion.Euler(0.0f, spawnAngle, 0.0f);
             ReSpawnMap = Instantiate(currentMapObj, currentTrack._endAttachPoint.transform.position, spawnRot) as GameObject;
 
             // A piece is despawned only once three exist, so the player's current and previous

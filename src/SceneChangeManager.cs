@@ -68,8 +68,8 @@ public class SceneChangeManager : MonoBehaviour
 			float progress = async.progress * 100f;
 			Debug.Log(async.progress);
 
-			int rount = Mathf.RoundToInt(progress);
-			label.text = "Loading" + rount.ToString() + "%";
+			int rounded = Mathf.RoundToInt(progress);
+			label.text = "Loading" + rounded.ToString() + "%";
 			yield return true;
 		}//while
 

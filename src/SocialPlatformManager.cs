@@ -29,7 +29,7 @@ public class SocialPlatformManager : MonoBehaviour
 	
 	
 
-	string leaderboadrdID;
+	string leaderboardID;
 	///맵에서 클리어한 맵 갯수와 비교하여 구글 지피지 도전과제를 가지고 옴.
 	int count = 0;
 	///DontDestroyOnLoad 처리 후 true.

@@ -193,7 +193,7 @@ public class SoundManager : MonoBehaviour
 	}
 
 	//이거도 코인.
-	public void YEAhh()
+	public void LapEndRinging()
 	{
 		if(_GameMng._SoundOn == true)
 		{

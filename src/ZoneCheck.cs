@@ -31,8 +31,8 @@ public class ZoneCheck : MonoBehaviour {
                     if (!GameManager.checkDeadAfterGoal)
                     {
                         GameManager.OnPlayerEndLev();
-                        SoundManager.SoundInstance.YEAhh();
-                        LvlUpImage.Instance.StarAni(GameManager.LabCount);
+                        SoundManager.SoundInstance.LapEndRinging();
+                        LvlUpImage.Instance.StarAni(GameManager.LapCount);
                         this.GetComponent<BoxCollider>().enabled = false;
                     }
                     break;

@@ -5,7 +5,7 @@ public class _CamPos : MonoBehaviour
     /// <summary>
     /// This is just another name for Instance.
     /// </summary>
-    private static _CamPos camInsatance
+    private static _CamPos camInstance
     {
         get { return Instance; }
     }

@@ -189,7 +189,7 @@ public class _UIManager : MonoBehaviour {
     /// </summary>
     public void JoinGameSceneSetting()
     {
-        GameManager.LabCount = 0;
+        GameManager.LapCount = 0;
         GameManager.HighLapCount = DBManager.playtabledatas[GameManager.mapResourceIndex].record;
 
         SimpleCarController.Instance.ChangeSpdValue();

@@ -209,7 +209,7 @@ public class _UIObjects : MonoBehaviour
         // num is a field and is not reset here. Each lap adds one, and stars light only at 1, 2
         // and 3. Higher counts just update the text. At 0.1 s per lap, 20 laps take about 2 s
         // after the first 0.5 s.
-        for (int i = 0; i < GameManager.LabCount; i++)
+        for (int i = 0; i < GameManager.LapCount; i++)
         {
             num++;
             if (num == 1)
@@ -294,7 +294,7 @@ public class _UIObjects : MonoBehaviour
         if (myvalue == myValue.panel_1)
         {
             GoldText.text = string.Empty + GameManager.Gold;
-            inGameScoreText.text = string.Empty + GameManager.LabCount;
+            inGameScoreText.text = string.Empty + GameManager.LapCount;
         }
 
         else if (myvalue == myValue.panel_2)
