@@ -101,12 +101,12 @@ public class SoundManager : MonoBehaviour
 	/// <summary>
 	/// 드리프트 루핑 사운드 실행
 	/// </summary>
-	/// <param name="tru">If set to <c>true</c> tru.</param>
-	public void DriftSound(bool tru)
+	/// <param name="on"><c>true</c> starts the loop, <c>false</c> stops it.</param>
+	public void DriftSound(bool on)
 	{
 		if(_GameMng._SoundOn == true)
 		{
-			if (tru == true)
+			if (on == true)
 			{
 				if (!driftAudio.isPlaying)
 				{
@@ -114,7 +114,7 @@ public class SoundManager : MonoBehaviour
 				}
 			}
 
-			else if (tru == false)
+			else if (on == false)
 			{
 				if (driftAudio.isPlaying)
 				{
@@ -165,12 +165,12 @@ public class SoundManager : MonoBehaviour
 	/// <summary>
 	/// 부스터 on일 때 사운드 실행
 	/// </summary>
-	/// <param name="tru">If set to <c>true</c> tru.</param>
-	public void BoosterOn(bool tru)
+	/// <param name="on"><c>true</c> plays the booster sound, <c>false</c> stops it.</param>
+	public void BoosterOn(bool on)
 	{
 		if(_GameMng._SoundOn == true)
 		{
-			if (tru == true)
+			if (on == true)
 			{
 				if (!boosterAudio.isPlaying)
 				{
@@ -178,7 +178,7 @@ public class SoundManager : MonoBehaviour
 				}
 			}
 
-			else if (tru == false)
+			else if (on == false)
 			{
 				if (boosterAudio.isPlaying)
 				{

@@ -90,7 +90,7 @@ public class _UIObjects : MonoBehaviour
     }
 
     #region Choose Chr Button Click
-    public void ChrSelection(bool tru)
+    public void ChrSelection(bool open)
     {
         SoundManager.SoundInstance.ButtonRinging();
         // The displayed body is destroyed on both open and close. Only closing spawns a fresh one.
@@ -99,7 +99,7 @@ public class _UIObjects : MonoBehaviour
             Destroy(MainBodySpawnManager.MBInstance.currentBody);
         }
              
-        if (tru)
+        if (open)
         {
             _chrSelection.gameObject.SetActive(true);
         }
@@ -112,16 +112,16 @@ public class _UIObjects : MonoBehaviour
     #endregion
 
     #region Gacha button Click Event
-    public void PopupGacha(bool tru)
+    public void PopupGacha(bool open)
     {
         SoundManager.SoundInstance.ButtonRinging();
 
         // The in-app button is hidden while this popup is open and shown again when it closes. The
         // same pattern is used in the other popups.
-        inappBtn.enabled = !tru;
-        inappImage.enabled = !tru;
+        inappBtn.enabled = !open;
+        inappImage.enabled = !open;
 
-        if (tru)
+        if (open)
         {
             _gachaPanel.gameObject.SetActive(true);
         }
@@ -135,14 +135,14 @@ public class _UIObjects : MonoBehaviour
     #endregion
 
     #region Credit And Inapp Button Click Event
-    public void PopupCredit(bool tru)
+    public void PopupCredit(bool open)
     {
         SoundManager.SoundInstance.ButtonRinging();
 
-        inappBtn.enabled = !tru;
-        inappImage.enabled = !tru;
+        inappBtn.enabled = !open;
+        inappImage.enabled = !open;
 
-        if (tru)
+        if (open)
         {
             _creditPanel.gameObject.SetActive(true);
         }
@@ -152,14 +152,14 @@ public class _UIObjects : MonoBehaviour
         }
     }
 
-    public void PopupInApp(bool tru)
+    public void PopupInApp(bool open)
     {
         SoundManager.SoundInstance.ButtonRinging();
 
-        inappBtn.enabled = !tru;
-        inappImage.enabled = !tru;
+        inappBtn.enabled = !open;
+        inappImage.enabled = !open;
 
-        if (tru)
+        if (open)
         {
             _InAppPanel.gameObject.SetActive(true);
         }
@@ -263,10 +263,10 @@ public class _UIObjects : MonoBehaviour
         }
     }
 
-    public void OffInAPPBtn(bool tru)
+    public void OffInAPPBtn(bool on)
     {
-        inappBtn.enabled = tru;
-        inappImage.enabled = tru;
+        inappBtn.enabled = on;
+        inappImage.enabled = on;
     }
     #endregion
 
@@ -540,32 +540,32 @@ public class _UIObjects : MonoBehaviour
         _UIManager.Instance.ShowRanking();
     }
 
-    public void ReadyCoinCarPurchasing(bool tru)
+    public void ReadyCoinCarPurchasing(bool waiting)
     {
-        // Purchase buttons stay disabled and the waiting text shows while tru is set.
+        // Purchase buttons stay disabled and the waiting text shows while waiting is set.
         for (int i = 0; i < coincarpurchaseBtn.Length; i++)
         {
-            coincarpurchaseBtn[i].enabled = !tru;
+            coincarpurchaseBtn[i].enabled = !waiting;
         }
-        coincarpurchasewatingTxt.enabled = tru;
-        coincarpurchasewatingBg.enabled = tru;
+        coincarpurchasewatingTxt.enabled = waiting;
+        coincarpurchasewatingBg.enabled = waiting;
     }
 
-    public void ReadyCrystalPurchasing(bool tru)
+    public void ReadyCrystalPurchasing(bool waiting)
     {
         for (int i = 0; i < crystalPurchaseBtn.Length; i++)
         {
-            crystalPurchaseBtn[i].enabled = !tru;
+            crystalPurchaseBtn[i].enabled = !waiting;
         }
 
-        crystalPurchasewatingTxt.enabled = tru;
-        crystalpurchasewatingBg.enabled = tru;
+        crystalPurchasewatingTxt.enabled = waiting;
+        crystalpurchasewatingBg.enabled = waiting;
     }
 
-    public void PopupQuitPanel(bool tru)
+    public void PopupQuitPanel(bool open)
     {
         SoundManager.SoundInstance.ButtonRinging();
-        if (tru)
+        if (open)
         {
             // Time.timeScale is changed only when QuitPanel is assigned. Closing always restores
             // 1, whatever the value was before opening.
