@@ -20,7 +20,7 @@ public class BodySpawnManager : MonoBehaviour {
         {
             Destroy(SCC.carBody.gameObject);
         }
-        Transform trs = Instantiate(bodys[_GameMng.ChrNum].gameObject.transform,playerObj.transform.position,Quaternion.identity) as Transform;
+        Transform trs = Instantiate(bodys[_GameMng.ChrNum].gameObject.transform,playerObj.transform.position,Quaternion.identity);
         Body newBody = trs.gameObject.GetComponent<Body>();
         trs.transform.parent = playerObj.transform;
         //new body

@@ -82,7 +82,7 @@ public class DBManager : MonoBehaviour
 		{
 			_MapSelectPanel = GameObject.Find("MapSelectPanel").GetComponent<MapScrollManager>();
 			// 맵 선택 패널을 시작과 동시에 비활성화 강제 시키고, DB에서 데이터 가져옴
-			_MapSelectPanel.gameObject.GetComponent<MapScrollManager>().SetDeactive();
+			_MapSelectPanel.SetDeactive();
 
 			LoadData();
 
@@ -126,7 +126,7 @@ public class DBManager : MonoBehaviour
 		gameMng._admobCount = data[0].admobcount;
 		chrArrayJson = JSONObject.Parse(data[0].chrarray);
 
-		for(int cn = 0; cn < 30; cn ++)
+		for(int cn = 0; cn < GameManager.ChrArray.Length; cn ++)
 		{
 			GameManager.ChrArray[cn] = chrArrayJson.GetBoolean("chr" + cn);
 		}

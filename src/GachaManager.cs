@@ -93,7 +93,7 @@ public class GachaManager : MonoBehaviour
 	//새 차 인스턴스 생성
 	public void InstantiateBody()
 	{
-		Transform shopbody = Instantiate(NewCarArrays[ran].gameObject.transform, parent.transform.position, Quaternion.identity) as Transform;
+		Transform shopbody = Instantiate(NewCarArrays[ran].gameObject.transform, parent.transform.position, Quaternion.identity);
 		shopbody.gameObject.transform.parent = parent.gameObject.transform;
 		shopbody.gameObject.layer = 4;
 		shopbody.transform.localPosition = newPos;

@@ -37,7 +37,7 @@ public class LapTimeManager : MonoBehaviour
 		{
 			if(_GameMng.playerDead == false && StartCount == true)
 			{
-				_currentLapTime += Time.deltaTime * (1f/1f);
+				_currentLapTime += Time.deltaTime;
 				currentLapTimeTxt.text = string.Empty + FormatSeconds(_currentLapTime);
 			}
 			yield return new WaitForFixedUpdate();

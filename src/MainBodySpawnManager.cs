@@ -31,7 +31,7 @@ public class MainBodySpawnManager : MonoBehaviour {
 			Destroy(currentBody.gameObject);
 		}
 
-        Transform trs = Instantiate(mainBodys[_GameMng.ChrNum].gameObject.transform, parent.gameObject.transform.position, Quaternion.identity) as Transform;
+        Transform trs = Instantiate(mainBodys[_GameMng.ChrNum].gameObject.transform, parent.gameObject.transform.position, Quaternion.identity);
 	    trs.gameObject.transform.parent = parent.gameObject.transform;
 	    trs.gameObject.layer = 4;
 		currentBody = trs.gameObject;

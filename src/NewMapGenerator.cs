@@ -89,7 +89,7 @@ public class NewMapGenerator : MonoBehaviour {
         GameObject ReSpawnMap;
         if (currentTrack == null)
         {
-            ReSpawnMap = Instantiate(currentMapObj, idleSpawnPos, Quaternion.identity) as GameObject;
+            ReSpawnMap = Instantiate(currentMapObj, idleSpawnPos, Quaternion.identity);
         }
         else
         {
@@ -111,7 +111,7 @@ public class NewMapGenerator : MonoBehaviour {
                     break;
             }
             spawnRot = Quaternion.Euler(0.0f, spawnAngle, 0.0f);
-            ReSpawnMap = Instantiate(currentMapObj, currentTrack._endAttachPoint.transform.position, spawnRot) as GameObject;
+            ReSpawnMap = Instantiate(currentMapObj, currentTrack._endAttachPoint.transform.position, spawnRot);
 
             // A piece is despawned only once three exist, so the player's current and previous
             // pieces stay in place.

@@ -93,7 +93,7 @@ public class SimpleCarController : MonoBehaviour {
     {
         if (skids[skidNum] != null)
             Destroy(skids[skidNum].gameObject);
-        skids[skidNum] = Instantiate(skidTrailPrefab, carBody.transform.TransformPoint(localPos), transform.rotation) as Transform;
+        skids[skidNum] = Instantiate(skidTrailPrefab, carBody.transform.TransformPoint(localPos), transform.rotation);
         skidNum = (skidNum + 1) % skids.Length;
     }
 
