@@ -7,9 +7,9 @@ public class AutoSuicide : MonoBehaviour {
 
 	void OnSpawned ()
     {
-        StartCoroutine(imout());
+        StartCoroutine(DespawnAfterDeadTime());
 	}
-    IEnumerator imout()
+    IEnumerator DespawnAfterDeadTime()
     {
         yield return new WaitForSeconds(deadTime);
         EZ_PoolManager.Despawn(transform);

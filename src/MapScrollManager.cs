@@ -59,7 +59,7 @@ public class MapScrollManager : MonoBehaviour {
     /// Each difficulty is filled only once per load; clearing map i unlocks map i+1 in the same
     /// group.
     /// </summary>
-    public void SetSetCanPlay(int num)
+    public void SetCanPlay(int num)
     {
         if(num == 0)
         {
@@ -204,7 +204,7 @@ public class MapScrollManager : MonoBehaviour {
                     scrollPanelRectY[i].anchoredPosition = panelSpringPos;
                 }
                 willOffScrollviewPanels[i].SetActive(true);
-                SetSetCanPlay(i);
+                SetCanPlay(i);
             }
             else
             {

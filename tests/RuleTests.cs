@@ -36,7 +36,7 @@ public class RuleTests
 
 		m.GetDataOnDB(play, maps);
 		for (int g = 0; g < 3; g++)
-			m.SetSetCanPlay(g);
+			m.SetCanPlay(g);
 
 		for (int i = 0; i < 6; i++)
 		{
