@@ -32,7 +32,7 @@ public class UIMapBtnInfo : MonoBehaviour {
             stars[i].enabled = i < StarCount;
         }
 
-        timeTxt.text = FormatSeconds(lapTime);
+        timeTxt.text = _UIObjects.FormatSeconds(lapTime);
         lockImg.enabled = !CanPlay;
     }
 
@@ -43,15 +43,5 @@ public class UIMapBtnInfo : MonoBehaviour {
 
         GameManager.mapResourceIndex = id;
         _UIManager.Instance.ChangeScene("Game");
-    }
-
-    private string FormatSeconds(float elapsed)
-    {
-        int hundredths = (int)(elapsed * 100);
-        int minutes = hundredths / (60 * 100);
-        int seconds = (hundredths % (60 * 100)) / 100;
-        int hunds = hundredths % 100;
-
-        return System.String.Format("{0:00}:{1:00}:{2:00}", minutes, seconds, hunds);
     }
 }

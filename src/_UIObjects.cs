@@ -443,7 +443,7 @@ public class _UIObjects : MonoBehaviour
         MainBodySpawnManager.MBInstance.SpawnBody();
     }
 
-    private string FormatSeconds(float elapsed)
+    public static string FormatSeconds(float elapsed)
     {
         // The value is truncated, not rounded. For example, 83.456 becomes 8345 hundredths, which
         // gives "01:23:45". Minutes above 99 print with more digits.
